@@ -97,6 +97,7 @@ namespace beltaVia
 			publico.vincularmesa 	= prefs.GetBoolean("vincularmesa",false);
 			publico.codigoinst 		= prefs.GetString("codigoinstalacao", "");
 			publico.xucdi 			= prefs.GetBoolean("cdi",false);
+			publico.pedesenha 		= prefs.GetBoolean("asenha",false);
 
 			publico.atendid = 0;
 			publico.atendsel = "";

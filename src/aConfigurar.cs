@@ -170,6 +170,7 @@ namespace beltaVia
                 edit.Apply();
 
                 publico.servidor = eServidor.Text;
+                publico.pedesenha = eASenha.Checked;
                 publico.ignorargrupo = long.Parse(eIgnorar.Text);
 
                 Finish();
