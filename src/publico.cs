@@ -34,19 +34,16 @@ namespace beltaVia
 		public static List<itemlancado> itensLancados = new List<itemlancado> ();
 
 		//-------------------------------------------------------------------------------
-		// Envia o pedido à API do servidor; devolve a resposta, ou null com erro
-		static string Pedir (string servico, string sql, object parametros, string endereco = null) {
-			try {
-				string corpo = JsonConvert.SerializeObject (new { esquema = nomebd, sql, parametros });
-				var resposta = http.PostAsync ("http://" + (endereco ?? servidor) + "/api/" + servico,
-					new StringContent (corpo, Encoding.UTF8, "application/json")).Result;
-				string texto = resposta.Content.ReadAsStringAsync ().Result;
-				if (resposta.IsSuccessStatusCode)
-					return texto;
-				erro = texto;
-			} catch (Exception e) {
-				erro = (e.InnerException ?? e).Message;
-			}
+		// Envia o pedido à API do servidor; devolve a resposta, ou null com o erro que o servidor respondeu.
+		// Servidor fora do ar: a exceção segue para quem chamou.
+		static string Pedir (string servico, string sql, object parametros) {
+			string corpo = JsonConvert.SerializeObject (new { esquema = nomebd, sql, parametros });
+			var resposta = http.PostAsync ("http://" + servidor + "/api/" + servico,
+				new StringContent (corpo, Encoding.UTF8, "application/json")).GetAwaiter ().GetResult ();
+			string texto = resposta.Content.ReadAsStringAsync ().GetAwaiter ().GetResult ();
+			if (resposta.IsSuccessStatusCode)
+				return texto;
+			erro = texto;
 			return null;
 		}
 
@@ -60,7 +57,12 @@ namespace beltaVia
 		}
 
 		public static bool VerificarServico () {
-			return Pedir ("login", null, null) != null;
+			try {
+				return Pedir ("login", null, null) != null;
+			} catch (Exception e) {
+				erro = e.Message;
+				return false;
+			}
 		}
 
 		// Procura a API no IP informado

@@ -62,11 +62,6 @@ namespace Android.App
 			return Activity.pilha.Last ().vistas.FirstOrDefault (v => v.Nome == id) ?? throw new ArgumentException ("sem a vista " + id);
 		}
 
-		public static string[] Toasts ()
-		{
-			return Toast.mostrados.ToArray ();
-		}
-
 		public static string Tela ()
 		{
 			if (Activity.pilha.Count == 0)
