@@ -17,7 +17,7 @@ mariadb -e "CREATE DATABASE IF NOT EXISTS janusdb; CREATE USER IF NOT EXISTS 'ja
 mariadb janusdb < src/janusdb.sql
 if ! curl -s -o /dev/null -X POST http://127.0.0.1:5080/api/login; then
 	dotnet build stubs/ApiJanus -v q -nologo -o stubs/ApiJanus/bin/saida >/tmp/apijanus-build.log || { cat /tmp/apijanus-build.log; exit 1; }
-	(cd stubs/ApiJanus && nohup dotnet bin/saida/ApiJanus.dll >/tmp/apijanus.log 2>&1 &)
+	(cd stubs/ApiJanus && exec dotnet bin/saida/ApiJanus.dll >/tmp/apijanus.log 2>&1 </dev/null) &
 	for i in $(seq 60); do curl -s -o /dev/null -X POST http://127.0.0.1:5080/api/login && exit 0; sleep 1; done
 	echo "A API não respondeu: veja /tmp/apijanus.log" >&2; exit 1
 fi
