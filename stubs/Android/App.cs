@@ -20,7 +20,7 @@ namespace Android.App
 		public ScreenOrientation ScreenOrientation;
 	}
 
-	public enum Result { Canceled = 0, Ok = -1 }
+	public enum Result { Canceled = 0 }
 
 	public static class Application
 	{

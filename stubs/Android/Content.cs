@@ -127,7 +127,7 @@ namespace Android.Preferences
 
 namespace Android.Content.PM
 {
-	public enum ScreenOrientation { Unspecified = -1, Landscape = 0, Portrait = 1 }
+	public enum ScreenOrientation { Portrait = 1 }
 }
 
 namespace Android.OS
@@ -153,14 +153,7 @@ namespace Java.Util
 	public class Locale
 	{
 		public static Locale Default { get; set; }
-		readonly string language, country;
 
-		public Locale (string language, string country)
-		{
-			this.language = language;
-			this.country = country;
-		}
-
-		public override string ToString () { return language + "_" + country; }
+		public Locale (string language, string country) { }
 	}
 }

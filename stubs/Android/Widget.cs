@@ -16,10 +16,7 @@ namespace Android.Views
 		public event EventHandler Click;
 		public event EventHandler<LongClickEventArgs> LongClick;
 
-		public class LongClickEventArgs : EventArgs
-		{
-			public bool Handled { get; set; }
-		}
+		public class LongClickEventArgs : EventArgs { }
 
 		internal virtual void Tocar ()
 		{
@@ -106,7 +103,7 @@ namespace Android.Widget
 		}
 	}
 
-	public enum ToastLength { Short = 0, Long = 1 }
+	public enum ToastLength { Long = 1 }
 
 	public class Toast
 	{
