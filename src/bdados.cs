@@ -21,7 +21,7 @@ namespace beltaVia
 	// Base de dados local do aparelho
 	public static class bdados
 	{
-		static string arquivo => Path.Combine (Environment.GetFolderPath (Environment.SpecialFolder.Personal), "janus.db3");
+		internal static string arquivo => Path.Combine (Environment.GetFolderPath (Environment.SpecialFolder.Personal), "janus.db3");
 
 		public static void CriarDB () {
 			using (var db = new SQLiteConnection (arquivo))

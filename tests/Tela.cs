@@ -1,6 +1,5 @@
 // Base of the tests: each starts the app on the console device (stubs/Android) against the API stand-in on
 // 127.0.0.1:5080 (stubs/servidor.sh), with empty settings, an empty local database and empty server tables.
-using System;
 using System.Data;
 using System.IO;
 using Android.App;
@@ -17,7 +16,7 @@ public abstract class Tela
 	protected Tela ()
 	{
 		File.Delete ("preferencias.json");
-		File.Delete (Path.Combine (Environment.GetFolderPath (Environment.SpecialFolder.Personal), "janus.db3"));
+		File.Delete (bdados.arquivo);
 		PreferenceManager.GetDefaultSharedPreferences (null).Edit ().PutString ("servidor", api).Apply ();
 		publico.servidor = api;
 		foreach (string t in new [] { "vendedores", "usuarios", "clientes", "mesas", "print_mesa" })
