@@ -289,7 +289,7 @@ namespace beltaVia
 				sselect = "SELECT * FROM usuarios WHERE Senha = MD5('"+senha+"');";
 				t = publico.LerApi(sselect);
 				if (t==null)
-					return true;
+					return false;
 
 				if (t.Rows.Count < 1) {
 					t.Dispose ();

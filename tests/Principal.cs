@@ -101,6 +101,9 @@ public class Principal : Tela
 			Fazer ("tocar Button3", "escrever eSenha " + errada, "tocar bOk");
 			Assert.Equal ("== Janus Menu ==", Titulo);
 		}
+		publico.nomebd = "nenhum";
+		Fazer ("tocar Button3", "escrever eSenha chefe", "tocar bOk");
+		Assert.Equal ("== Janus Menu ==", Titulo);
 		publico.pedesenha = false;
 		Dispositivo.Iniciar ();
 		Fazer ("tocar Button3", "escrever eSenha chefe", "tocar bOk");

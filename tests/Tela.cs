@@ -19,6 +19,7 @@ public abstract class Tela
 		File.Delete (bdados.arquivo);
 		PreferenceManager.GetDefaultSharedPreferences (null).Edit ().PutString ("servidor", api).Apply ();
 		publico.servidor = api;
+		publico.nomebd = "janusdb";
 		foreach (string t in new [] { "vendedores", "usuarios", "clientes", "mesas", "print_mesa" })
 			Sql ("DELETE FROM " + t);
 	}
