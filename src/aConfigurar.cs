@@ -172,6 +172,12 @@ namespace beltaVia
                 publico.servidor = eServidor.Text;
                 publico.pedesenha = eASenha.Checked;
                 publico.ignorargrupo = long.Parse(eIgnorar.Text);
+                publico.nomebd = eEsquema.Text;
+                publico.modoc = eCalculo.Text.Trim().ToUpper();
+                publico.vincularmesa = eVincularM.Checked;
+                publico.pHHUsar = eHHUsar.Checked;
+                publico.pHHInicio = eHHInicio.Text;
+                publico.pHHFim = eHHFim.Text;
 
                 Finish();
             }

@@ -86,6 +86,8 @@ public class Principal : Tela
 		Dispositivo.Iniciar ();
 		Fazer ("tocar Button3", "escrever eServidor 127.0.0.1:1", "tocar bGravar");
 		Assert.Contains ("refused", Texto ("terro"));
+		Fazer ("tocar Button3", "escrever eServidor " + api, "escrever eEsquema nenhum", "tocar bGravar");
+		Assert.Contains ("'nenhum'", Texto ("terro"));
 	}
 
 	[Fact]
