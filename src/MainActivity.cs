@@ -147,7 +147,7 @@ namespace beltaVia
 						tatende.Text = publico.atendsel;
 						publico.nomeatendente = publico.atendsel;
 					} catch (Exception e){
-						Toast.MakeText (this, "Atendente: " + e.Message, ToastLength.Long);
+						Toast.MakeText (this, "Atendente: " + e.Message, ToastLength.Long).Show ();
 						terro.Text = "Atendente: " + e.Message;
 					}
 					return;
