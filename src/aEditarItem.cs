@@ -62,12 +62,6 @@ namespace beltaVia
             bReimp.Click += (s, e) => {
                 try
                 {
-                    String serv = config.GetString("servidor", "");
-                    String user = config.GetString("user", "");
-                    String senh = config.GetString("senha", "");
-                    String esqu = config.GetString("esquema", "");
-                    String connectionStrign = "Server = " + serv + "; Port = " + config.GetString("Porta", "3306") + "; database = " + esqu + "; User Id = " + user + "; Password = " + senh + "; charset = utf8";
-
                     dados = "<print>" +
                             "<atendente>ANDROID " + atendente.ToString() + "</atendente>" +
                             "<mesa>" + mesa + "</mesa>" +
@@ -111,11 +105,6 @@ namespace beltaVia
         }
         public void ExcluirClick(object sender, EventArgs e)
         {
-            String serv;
-            String user;
-            String senh;
-            String esqu;
-            String connectionStrign;
             bool icancela = true;
             int indice = 0;
             int indice2 = -1;
@@ -128,12 +117,7 @@ namespace beltaVia
                 }
 
 
-                serv = config.GetString("servidor", "");
-                user = config.GetString("user", "");
-                senh = config.GetString("senha", "");
-                esqu = config.GetString("esquema", "");
                 icancela = config.GetBoolean("icancela", true);
-                connectionStrign = "Server = " + serv + "; Port = " + config.GetString("Porta", "3306") + "; database = " + esqu + "; User Id = " + user + "; Password = " + senh + "; charset = utf8";
 
                 qry = "DELETE FROM mesas WHERE (Id = " + item.ToString() + ");";
                 if (publico.ExecutarApi(qry) == false)
@@ -206,12 +190,6 @@ namespace beltaVia
         {
             try
             {
-                String serv = config.GetString("servidor", "");
-                String user = config.GetString("user", "");
-                String senh = config.GetString("senha", "");
-                String esqu = config.GetString("esquema", "");
-                String connectionStrign = "Server = " + serv + "; Port = " + config.GetString("Porta", "3306") + "; database = " + esqu + "; User Id = " + user + "; Password = " + senh + "; charset = utf8";
-
                 DataTable tablet = new DataTable();
                 qry = "SELECT * FROM mesas WHERE (Id = " + item.ToString() + ");";
                 tablet = publico.LerApi(qry);

@@ -55,11 +55,6 @@ namespace beltaVia
 
         private void Gravar(object sender, EventArgs e)
         {
-            String serv;
-            String user;
-            String senh;
-            String esqu;
-            string connectionStrign;
             string snome = "";
             string scpf = "";
             string sfone = "";
@@ -107,12 +102,6 @@ namespace beltaVia
                     Toast.MakeText(this, "Erro: Telefone apenas numeros.", ToastLength.Long).Show();
                     return;
                 }
-
-                serv = config.GetString("servidor", "");
-                user = config.GetString("user", "");
-                senh = config.GetString("senha", "");
-                esqu = config.GetString("esquema", "");
-                connectionStrign = "Server = " + serv + "; Port = " + config.GetString("Porta", "3306") + "; database = " + esqu + "; User Id = " + user + "; Password = " + senh + "; charset = utf8";
 
                 if (scpf.Trim() != "")
                 {
