@@ -18,7 +18,6 @@ namespace beltaVia
 	[Activity(Label = "Janus Menu", MainLauncher = true, Icon = "@drawable/icon", ScreenOrientation = ScreenOrientation.Portrait)]
 	public class MainActivity : Activity
 	{
-		TextView					l1;				
 		Button						bConf, bEnc, bAte, bInicio, bCheckOut, bImportar;
 		string 						localip = "";
 		public AlertDialog.Builder 	confirma;
@@ -226,8 +225,6 @@ namespace beltaVia
 		private void ImportarDados () {
 			int 			i = 0;
 			string          sselect = "";
-			string			nome="";
-			bool 			b = false;
 			vendedores		vend;
 			DataTable		t=null;
 
