@@ -190,23 +190,22 @@ namespace beltaVia
         {
             try
             {
-                DataTable tablet = new DataTable();
                 qry = "SELECT * FROM mesas WHERE (Id = " + item.ToString() + ");";
-                tablet = publico.LerApi(qry);
-                if (tablet == null)
+                DataTable tab = publico.LerApi(qry);
+                if (tab == null)
                 {
                     tErro4.Text = "Atualizar: " + publico.erro;
                     return;
                 }
 
-                mesa = tablet.Rows[0]["Mesa"].ToString().Trim();
-                qt = double.Parse(tablet.Rows[0]["Qtde"].ToString());
-                prod = long.Parse(tablet.Rows[0]["Produto"].ToString());
-                tProd.Text = string.Format("{0:000000}", tablet.Rows[0].ItemArray[4]);
-                tDesc.Text = tablet.Rows[0].ItemArray[5].ToString();
-                tTot.Text = string.Format("{0:N3} * {1:N2} = {2:N2}", tablet.Rows[0].ItemArray[6], tablet.Rows[0].ItemArray[7], tablet.Rows[0].ItemArray[8]);
-                tHora.Text = DateTime.Parse(tablet.Rows[0]["Data"].ToString()).ToString("dd/MM/yyyy") + " " + tablet.Rows[0].ItemArray[3].ToString();
-                tObs.Text = tablet.Rows[0]["Obs"].ToString().Trim();
+                mesa = tab.Rows[0]["Mesa"].ToString().Trim();
+                qt = double.Parse(tab.Rows[0]["Qtde"].ToString());
+                prod = long.Parse(tab.Rows[0]["Produto"].ToString());
+                tProd.Text = string.Format("{0:000000}", tab.Rows[0].ItemArray[4]);
+                tDesc.Text = tab.Rows[0].ItemArray[5].ToString();
+                tTot.Text = string.Format("{0:N3} * {1:N2} = {2:N2}", tab.Rows[0].ItemArray[6], tab.Rows[0].ItemArray[7], tab.Rows[0].ItemArray[8]);
+                tHora.Text = DateTime.Parse(tab.Rows[0]["Data"].ToString()).ToString("dd/MM/yyyy") + " " + tab.Rows[0].ItemArray[3].ToString();
+                tObs.Text = tab.Rows[0]["Obs"].ToString().Trim();
                 tErro4.Text = "";
                 GC.Collect();
             }

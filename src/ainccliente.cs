@@ -106,7 +106,6 @@ namespace beltaVia
                 if (scpf.Trim() != "")
                 {
                     qry = "SELECT * FROM clientes WHERE CPFCNPJ = '" + Escapar(scpf.Trim()) + "';";
-                    tab = new DataTable();
                     tab = publico.LerApi(qry);
                     if (tab == null)
                     {
