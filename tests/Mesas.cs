@@ -1,4 +1,4 @@
-// Jobs of the table screens (jobs 9 to 14): aMesas, aEditarItem, ainccliente and acheckout.
+// Table screens: aMesas, aEditarItem, ainccliente and acheckout.
 using System.Linq;
 using Android.App;
 using Android.Preferences;

@@ -1,4 +1,4 @@
-// Jobs of the main screen and of the settings screen (jobs 1 to 8 and 15).
+// Main screen and settings screen.
 using System.Linq;
 using Android.App;
 using Android.Preferences;
